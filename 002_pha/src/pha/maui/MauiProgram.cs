@@ -48,6 +48,7 @@ public static class MauiProgram
         // that time.
         builder.Services.AddSingleton<IDataEntryServices, DataEntryServices>();
         builder.Services.AddSingleton<IGeocodingService, OpenStreetMapGeocodingService>();
+        builder.Services.AddSingleton<ILocationService, LocationService>();
 
         // Register views/pages
         builder.Services.AddTransient<DataEntryPage>();

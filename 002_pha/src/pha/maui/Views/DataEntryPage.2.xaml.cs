@@ -7,14 +7,20 @@ using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Media;
 using Microsoft.Maui.Storage;
+// Above InitializeComponent stands another version of this page, built on pha.shared (HealthDataService,
+// MainPage, location grid controls) that this app doesn't have, repeating the handlers of
+// DataEntryPage.xaml.cs; it stays out of the build.
+#if PHA_SHARED
 using pha.shared;
 using pha.shared.services;
+#endif
 using brarenia.core.model;
 
 namespace pha.maui.Views
 {
     public partial class DataEntryPage : ContentPage
     {
+#if PHA_SHARED
         private readonly HealthDataService _healthDataService;
         private string _attachedFilePath = string.Empty;
         private string _attachedFileName = string.Empty;
@@ -891,6 +897,7 @@ namespace pha.maui.Views
             var ext = System.IO.Path.GetExtension(fileName).ToLower();
             return ext == ".jpg" || ext == ".jpeg" || ext == ".png" || ext == ".gif" || ext == ".bmp" || ext == ".webp";
         }
+#endif
 
         /// <summary>
         /// Builds the page layout, its local styles and bindings
@@ -1161,7 +1168,8 @@ namespace pha.maui.Views
             var recentEntriesView = new CollectionView
             {
                 SelectionMode = SelectionMode.None,
-                ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 0 }
+                ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 0 },
+                ItemTemplate = LoadDataTemplate()
             };
             recentEntriesView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("RecentEntries"));
             recentEntriesView.SetValue(VisualElement.BackgroundColorProperty, FindStaticResource("SurfaceColor"));

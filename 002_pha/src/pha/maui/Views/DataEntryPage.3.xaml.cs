@@ -12,8 +12,8 @@ public partial class DataEntryPage : ContentPage
         InitializeComponent();
 
         // Unloaded fires when the page leaves the visual tree. The cast assumes BindingContext is
-        // already a DataEntryPageViewModel; if it is null or another type, the handler throws.
-        Unloaded += (_,_) => ((DataEntryPageViewModel)BindingContext).OnDisappearing();
+        // already a DataEntryPage; if it is null or another type, the handler throws.
+        Unloaded += (_,_) => ((DataEntryPage)BindingContext).OnDisappearing();
     }
 
     /// <summary>
@@ -70,7 +70,7 @@ public partial class DataEntryPage : ContentPage
                     WithBinding(
                         new TapGestureRecognizer(),
                         TapGestureRecognizer.CommandProperty,
-                        new Binding(nameof(DataEntryPageViewModel.EntrySelectedCommand), source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(ContentPage)))),
+                        new Binding(nameof(DataEntryPage.EntrySelectedCommand), source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(ContentPage)))),
                     TapGestureRecognizer.CommandParameterProperty,
                     new Binding(".")),
             },

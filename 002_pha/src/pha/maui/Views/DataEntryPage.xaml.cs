@@ -43,7 +43,9 @@ public partial class DataEntryPage : ContentPage
         set
         {
             // A name typed by hand no longer matches the last fix, so the coordinates are dropped
-            // along with it.
+            // along with it. The entry's two-way binding writes the shown name back, which keeps them.
+            if (value == _Location.Name)
+                return;
             _Location.Name = value;
             _Location.Latitude = null;
             _Location.Longitude = null;
