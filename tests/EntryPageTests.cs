@@ -118,6 +118,7 @@ public class EntryPageTests
         Assert.Equal("Knee pain", page.StructuredData);
         Assert.Equal("Bern", page.Location_Name);
         Assert.Equal("(46.948000 / 7.447400)", page.Location_Coords);
+        Assert.True(page.GetVisualTreeDescendants().OfType<Label>().Single(l => l.Text == page.Location_Coords).IsVisible);
         Assert.Equal(DateTime.Today, page.Timestamp_Date);
         page.Location_Name = "Thun";
         Assert.Equal("Bern", listed.Location!.Name);

@@ -14,7 +14,7 @@ public sealed class NominatimServer : IDisposable
 
     public NominatimServer(int port, string placesFile)
     {
-        _places = File.ReadLines(placesFile).Skip(1)
+        _places = File.ReadLines(placesFile).Where(line => !line.StartsWith('#')).Skip(1)
             .Select(line => line.Split(','))
             .Select(fields => (fields[0], Number(fields[1]), Number(fields[2])))
             .ToList();
