@@ -78,6 +78,7 @@ public class EntryPageTests
 
         page.Location_Name = "Bern";
         TestApp.Click(page, "Save Entry");
+        Assert.Equal("Bern", page.Location_Name);
         page.StructuredData = "Headache";
         page.Location_Name = "";
         TestApp.Click(page, "Save Entry");
