@@ -23,7 +23,7 @@ public static class PhoneHost
         typeof(FileSystem)
             .GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic)!
             .Invoke(null, new object[] { new DataFolder(dataDirectory) });
-        DispatcherProvider.SetCurrent(new Dispatcher());
+        DispatcherProvider.SetCurrent(new InlineDispatcher());
 
         var builder = MauiProgram.CreateMauiApp();
         builder.Services.AddSingleton<IAnimationManager>(_ => new AnimationManager(new Ticker()));

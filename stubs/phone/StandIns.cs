@@ -28,7 +28,7 @@ class DataFolder : IFileSystem
 /// <summary>
 /// There is no UI thread here, so the work runs at once on the caller's thread.
 /// </summary>
-class Dispatcher : IDispatcher, IDispatcherProvider
+class InlineDispatcher : IDispatcher, IDispatcherProvider
 {
     public bool IsDispatchRequired => false;
 
