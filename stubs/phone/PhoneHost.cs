@@ -62,7 +62,7 @@ public static class PhoneHost
         return row;
     }
 
-    public static CollectionView RecentList(DataEntryPage page) => page.GetVisualTreeDescendants().OfType<CollectionView>().Single();
+    static CollectionView RecentList(DataEntryPage page) => page.GetVisualTreeDescendants().OfType<CollectionView>().Single();
 
     static IEnumerable<Label> RowLabels(DataEntryPage page, DataEntry entry) => BuildRow(page, entry).GetVisualTreeDescendants().OfType<Label>();
 }
