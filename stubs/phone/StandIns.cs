@@ -1,6 +1,5 @@
 // Stand-in for the phone's platform, which these machines don't have: the parts of it that the app
 // reaches (its data folder, its UI thread's dispatcher, the native window's handler).
-using Microsoft.Maui.Animations;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Storage;
 
