@@ -57,11 +57,22 @@ public class EntryPageTests
         page.Timestamp_Time = new TimeSpan(14, 30, 0);
         page.Timestamp_Date = new DateTime(2026, 3, 6);
 
-        TestApp.Click(page, "Save Entry");
-        await TestApp.Until(() => page.RecentEntries.Count == 2 && page.StructuredData == "");
+        // The pickers show the phone's local time, one hour ahead of UTC in Zurich in March.
+        Environment.SetEnvironmentVariable("TZ", "Europe/Zurich");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            TestApp.Click(page, "Save Entry");
+            await TestApp.Until(() => page.RecentEntries.Count == 2 && page.StructuredData == "");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", null);
+            TimeZoneInfo.ClearCachedData();
+        }
 
         var saved = Stored(window).Single(e => e.StructuredData == "Headache");
-        Assert.Equal(new DateTime(2026, 3, 6, 14, 30, 0), saved.TimestampUTC);
+        Assert.Equal(new DateTime(2026, 3, 6, 13, 30, 0), saved.TimestampUTC);
         Assert.Equal("Bern", saved.Location!.Name);
         Assert.Equal(46.948, saved.Location.Latitude);
         Assert.Equal(7.4474, saved.Location.Longitude);

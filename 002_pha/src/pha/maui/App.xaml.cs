@@ -37,7 +37,7 @@ namespace pha.maui
             dbContext.Database.EnsureCreated();
             
             // Follows the device's light or dark setting instead of forcing one theme.
-            UserAppTheme = PlatformAppTheme;
+            UserAppTheme = AppTheme.Unspecified;
         }
 
         /// <summary>

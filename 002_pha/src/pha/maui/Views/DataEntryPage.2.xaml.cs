@@ -567,10 +567,10 @@ namespace pha.maui.Views
                 _healthDataService.SaveEntry(entry);
                 System.Diagnostics.Debug.WriteLine("[DataEntry] Entry saved successfully");
 
-                StatusLabel.Text = "✓ Entry saved successfully";
-                
                 // Clear form after successful save, but preserve MGRS field
                 ClearForm(preserveMgrsField: true);
+                // Set after ClearForm, which empties the status.
+                StatusLabel.Text = "✓ Entry saved successfully";
                 LoadRecentEntries();
             }
             catch (Exception ex)

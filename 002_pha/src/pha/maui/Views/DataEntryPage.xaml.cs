@@ -307,7 +307,8 @@ public partial class DataEntryPage : ContentPage
                     Longitude = _Location.Longitude,
                     Altitude = _Location.Altitude
                 },
-                TimestampUTC = _timestamp,
+                // The pickers give local time; the field and the list's ordering are UTC.
+                TimestampUTC = _timestamp.ToUniversalTime(),
                 // File attachment properties
                 BinaryData = _attachedFileData,
                 BinaryDataFilename = _attachedFileName,
