@@ -35,13 +35,11 @@ public partial class App : Application
 		var setter1 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter1.Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty;
-		setter1.Value = "28";
 		setter1.Value = 28d;
 		style0.Setters.Add(setter1);
 		var setter2 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter2.Property = global::Microsoft.Maui.Controls.Label.FontAttributesProperty;
-		setter2.Value = "Bold";
 		setter2.Value = global::Microsoft.Maui.Controls.FontAttributes.Bold;
 		style0.Setters.Add(setter2);
 		var setter3 = new global::Microsoft.Maui.Controls.Setter();
@@ -52,7 +50,6 @@ public partial class App : Application
 		var setter5 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter5.Property = global::Microsoft.Maui.Controls.View.MarginProperty;
-		setter5.Value = "0,10,0,20";
 		setter5.Value = new global::Microsoft.Maui.Thickness(0.0, 10.0, 0.0, 20.0);
 		style0.Setters.Add(setter5);
 		__resources.Add("PageTitleStyle", style0);
@@ -60,13 +57,11 @@ public partial class App : Application
 		var setter7 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter7.Property = global::Microsoft.Maui.Controls.Label.FontSizeProperty;
-		setter7.Value = "16";
 		setter7.Value = 16d;
 		style6.Setters.Add(setter7);
 		var setter8 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter8.Property = global::Microsoft.Maui.Controls.Label.FontAttributesProperty;
-		setter8.Value = "Bold";
 		setter8.Value = global::Microsoft.Maui.Controls.FontAttributes.Bold;
 		style6.Setters.Add(setter8);
 		var setter9 = new global::Microsoft.Maui.Controls.Setter();
@@ -77,7 +72,6 @@ public partial class App : Application
 		var setter11 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter11.Property = global::Microsoft.Maui.Controls.View.MarginProperty;
-		setter11.Value = "0,10,0,5";
 		setter11.Value = new global::Microsoft.Maui.Thickness(0.0, 10.0, 0.0, 5.0);
 		style6.Setters.Add(setter11);
 		__resources.Add("SectionHeaderStyle", style6);
@@ -95,25 +89,21 @@ public partial class App : Application
 		var setter17 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter17.Property = global::Microsoft.Maui.Controls.Frame.HasShadowProperty;
-		setter17.Value = "False";
 		setter17.Value = false;
 		style12.Setters.Add(setter17);
 		var setter18 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter18.Property = global::Microsoft.Maui.Controls.Compatibility.Layout.PaddingProperty;
-		setter18.Value = "15";
 		setter18.Value = new global::Microsoft.Maui.Thickness(15.0);
 		style12.Setters.Add(setter18);
 		var setter19 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter19.Property = global::Microsoft.Maui.Controls.View.MarginProperty;
-		setter19.Value = "10,5";
 		setter19.Value = new global::Microsoft.Maui.Thickness(10.0, 5.0);
 		style12.Setters.Add(setter19);
 		var setter20 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter20.Property = global::Microsoft.Maui.Controls.Frame.CornerRadiusProperty;
-		setter20.Value = "4";
 		setter20.Value = 4f;
 		style12.Setters.Add(setter20);
 		__resources.Add("CardStyle", style12);
@@ -126,37 +116,31 @@ public partial class App : Application
 		var setter24 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter24.Property = global::Microsoft.Maui.Controls.Button.TextColorProperty;
-		setter24.Value = "White";
 		setter24.Value = global::Microsoft.Maui.Graphics.Colors.White;
 		style21.Setters.Add(setter24);
 		var setter25 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter25.Property = global::Microsoft.Maui.Controls.Button.CornerRadiusProperty;
-		setter25.Value = "4";
 		setter25.Value = 4;
 		style21.Setters.Add(setter25);
 		var setter26 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter26.Property = global::Microsoft.Maui.Controls.Button.PaddingProperty;
-		setter26.Value = "12,8";
 		setter26.Value = new global::Microsoft.Maui.Thickness(12.0, 8.0);
 		style21.Setters.Add(setter26);
 		var setter27 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter27.Property = global::Microsoft.Maui.Controls.View.MarginProperty;
-		setter27.Value = "5";
 		setter27.Value = new global::Microsoft.Maui.Thickness(5.0);
 		style21.Setters.Add(setter27);
 		var setter28 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter28.Property = global::Microsoft.Maui.Controls.Button.TextTransformProperty;
-		setter28.Value = "Uppercase";
 		setter28.Value = global::Microsoft.Maui.TextTransform.Uppercase;
 		style21.Setters.Add(setter28);
 		var setter29 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter29.Property = global::Microsoft.Maui.Controls.Button.FontSizeProperty;
-		setter29.Value = "14";
 		setter29.Value = 14d;
 		style21.Setters.Add(setter29);
 		__resources.Add("PrimaryButtonStyle", style21);
@@ -164,7 +148,6 @@ public partial class App : Application
 		var setter31 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter31.Property = global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty;
-		setter31.Value = "Transparent";
 		setter31.Value = global::Microsoft.Maui.Graphics.Colors.Transparent;
 		style30.Setters.Add(setter31);
 		var setter32 = new global::Microsoft.Maui.Controls.Setter();
@@ -180,37 +163,31 @@ public partial class App : Application
 		var setter36 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter36.Property = global::Microsoft.Maui.Controls.Button.BorderWidthProperty;
-		setter36.Value = "1";
 		setter36.Value = 1d;
 		style30.Setters.Add(setter36);
 		var setter37 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter37.Property = global::Microsoft.Maui.Controls.Button.CornerRadiusProperty;
-		setter37.Value = "4";
 		setter37.Value = 4;
 		style30.Setters.Add(setter37);
 		var setter38 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter38.Property = global::Microsoft.Maui.Controls.Button.PaddingProperty;
-		setter38.Value = "12,8";
 		setter38.Value = new global::Microsoft.Maui.Thickness(12.0, 8.0);
 		style30.Setters.Add(setter38);
 		var setter39 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter39.Property = global::Microsoft.Maui.Controls.View.MarginProperty;
-		setter39.Value = "5";
 		setter39.Value = new global::Microsoft.Maui.Thickness(5.0);
 		style30.Setters.Add(setter39);
 		var setter40 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter40.Property = global::Microsoft.Maui.Controls.Button.TextTransformProperty;
-		setter40.Value = "Uppercase";
 		setter40.Value = global::Microsoft.Maui.TextTransform.Uppercase;
 		style30.Setters.Add(setter40);
 		var setter41 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter41.Property = global::Microsoft.Maui.Controls.Button.FontSizeProperty;
-		setter41.Value = "14";
 		setter41.Value = 14d;
 		style30.Setters.Add(setter41);
 		__resources.Add("SecondaryButtonStyle", style30);
@@ -233,19 +210,16 @@ public partial class App : Application
 		var setter49 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter49.Property = global::Microsoft.Maui.Controls.Entry.FontSizeProperty;
-		setter49.Value = "16";
 		setter49.Value = 16d;
 		style42.Setters.Add(setter49);
 		var setter50 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter50.Property = global::Microsoft.Maui.Controls.VisualElement.HeightRequestProperty;
-		setter50.Value = "45";
 		setter50.Value = 45d;
 		style42.Setters.Add(setter50);
 		var setter51 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter51.Property = global::Microsoft.Maui.Controls.View.MarginProperty;
-		setter51.Value = "0,5,0,10";
 		setter51.Value = new global::Microsoft.Maui.Thickness(0.0, 5.0, 0.0, 10.0);
 		style42.Setters.Add(setter51);
 		__resources.Add("InputStyle", style42);
@@ -263,7 +237,6 @@ public partial class App : Application
 		var setter57 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter57.Property = global::Microsoft.Maui.Controls.DatePicker.FontSizeProperty;
-		setter57.Value = "16";
 		setter57.Value = 16d;
 		style52.Setters.Add(setter57);
 		__resources.Add("DatePickerStyle", style52);
@@ -281,7 +254,6 @@ public partial class App : Application
 		var setter63 = new global::Microsoft.Maui.Controls.Setter();
 
 		setter63.Property = global::Microsoft.Maui.Controls.TimePicker.FontSizeProperty;
-		setter63.Value = "16";
 		setter63.Value = 16d;
 		style58.Setters.Add(setter63);
 		__resources.Add("TimePickerStyle", style58);
@@ -306,7 +278,5 @@ public partial class App : Application
 		setter71.Value = backgroundColor;
 		style70.Setters.Add(setter71);
 		__resources.Add("ScrollViewStyle", style70);
-
-		this.Resources = __resources;
 	}
 }
