@@ -1,7 +1,5 @@
-using System.Text.Json;
 using brarenia.core.model;
 using Microsoft.Maui.Controls.Internals;
-using Microsoft.Maui.Devices.Sensors;
 
 namespace pha.maui.Views;
 
@@ -177,10 +175,10 @@ public partial class DataEntryPage : ContentPage
                             HorizontalOptions = LayoutOptions.End,
                         }, 2),
                         VisualElement.IsVisibleProperty,
-                        new TypedBinding<brarenia.core.model.DataEntry, string>(
+                        new TypedBinding<DataEntry, string>(
                                     getter: static de => (de.BinaryDataFilename, true), 
                                     setter: static (de,_) => {}, 
-                                    handlers: new Tuple<Func<brarenia.core.model.DataEntry, object>, string>[]{new (static de => de, nameof(brarenia.core.model.DataEntry.BinaryDataFilename))}
+                                    handlers: new Tuple<Func<DataEntry, object>, string>[]{new (static de => de, nameof(DataEntry.BinaryDataFilename))}
                                     ) { 
                                     // The converter turns the filename into the visibility flag.
                                     // The marker shows only when BinaryDataFilename is neither

@@ -13,7 +13,7 @@ public partial class DataEntryPage : ContentPage
     private readonly ILocationService _locationService;
     private readonly IGeocodingService _geocodingService;
 
-    private ObservableCollection<brarenia.core.model.DataEntry> recentEntries = new();
+    private ObservableCollection<DataEntry> recentEntries = new();
 
     private string _structuredData = "";
     private brarenia.core.model.Location _Location = new();
@@ -436,7 +436,7 @@ public partial class DataEntryPage : ContentPage
         }
     }
 
-    private async void OnRemoveAttachmentClicked(object sender, EventArgs e)
+    private void OnRemoveAttachmentClicked(object sender, EventArgs e)
     {
         ClearAttachment();
     }
